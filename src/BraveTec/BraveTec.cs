@@ -1,6 +1,5 @@
 using SyvaTra;
 using System.Collections.Generic;
-using GarsavelGlobalData;
 
 namespace BraveTec
 {

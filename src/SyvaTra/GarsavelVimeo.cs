@@ -275,7 +275,7 @@ namespace SyvaTra
                 }
                 else
                 {
-                  GarsavelMessageBox garsavelMessage = new GarsavelMessageBox(BraveTec.Properties.Resources.strError, BraveTec.Properties.Resources.strErrorAuth, BraveTec.Properties.Resources.strErrorAuth, System.Drawing.SystemIcons.Error, MessageBoxButton.OK, string.Empty, BraveTec.Properties.Resources.Culture, null, null, true);
+                  GarsavelMessageBox garsavelMessage = new GarsavelMessageBox(BraveTec.Properties.Resources.RES_strError, BraveTec.Properties.Resources.RES_strErrorAuth, BraveTec.Properties.Resources.RES_strErrorAuth, System.Drawing.SystemIcons.Error, MessageBoxButton.OK, string.Empty, BraveTec.Properties.Resources.Culture, null, null, true);
                   garsavelMessage.Show();
                   return null;
                 }
@@ -332,7 +332,7 @@ namespace SyvaTra
         /// <returns>使用しているサービス名を返します。</returns>
         public string GetServiceName()
         {
-            return BraveTec.Properties.Resources._strVimeo;
+            return BraveTec.Properties.Resources.RES__strVimeo;
         }
 
         /// <summary>
