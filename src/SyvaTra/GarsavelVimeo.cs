@@ -263,10 +263,10 @@ namespace SyvaTra
                   var context = dlg.MakeOauthJson();
                   SetService(jsonData.ID, context);
 
-                  // Setting UserID here changes only the dynamic object. The settings panel below
-                  // is still built from the original json string, which was never re-serialized on
-                  // this path.
+                  // Adds UserID to the parsed preset and re-serializes it, as the branch below does,
+                  // so the settings panel shows the signed-in user.
                   jsonData.UserID = UserID;
+                  json = jsonData.ToString();
 
                   GarsavelVimeoSetting setting = new GarsavelVimeoSetting(json);
                   setting.UpdateParameter += this.UpdateParam;

@@ -508,8 +508,9 @@ namespace SyvaTra
 
     private void Authorize(AutorizationWindow win)
     {
-      // Blocks the calling thread until the sign-in window raises closed; the verifier is read
-      // only after that.
+      // Waits in 100 ms steps while pumping the dispatcher, so the sign-in window, shown through
+      // this same UI thread's dispatcher, can open and raise closed; the verifier is read only
+      // after that.
       auReset3.Reset();
 
       var nav = win.GetWindow();
@@ -518,7 +519,10 @@ namespace SyvaTra
             auReset3.Set();
           };
       win.oauthStart();
-      auReset3.WaitOne();
+      while (!auReset3.WaitOne(new TimeSpan(0, 0, 0, 0, 100)))
+      {
+        GarsavelVimeo.DispatcherHelper.DoEvents();
+      }
       string access_token =  nav.VerifierKey;
       win.Vimeo_Client.GetAccessToken(access_token);
     }
