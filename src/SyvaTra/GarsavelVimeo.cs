@@ -20,7 +20,7 @@ namespace SyvaTra
     /// <summary>
     /// GarsavelVimeoAPIのプラグインインターフェースクラス
     /// </summary>
-    public class GarsavelVimeo : UserControl, IGarsavelPlugInInterface, IGarsavelPlugInUploader
+    public class GarsavelVimeo : UserControl, IGarsavelPlugInInterface, IGarsavelPlugInUploader, IGarsavelHostInterface
     {
         #region イベント
 
