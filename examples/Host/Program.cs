@@ -24,8 +24,9 @@ namespace Host
                 Console.WriteLine("Usage: Host <video file>");
                 return;
             }
-            // The plug-in shows its sign-in window through Application.Current.Dispatcher.
-            new Application();
+            // The plug-in shows its sign-in window through Application.Current.Dispatcher;
+            // the Application lives until Main returns, not until that window closes.
+            new Application { ShutdownMode = ShutdownMode.OnExplicitShutdown };
 
             var services = new Dictionary<string, string>();
             var types = new List<string>();
