@@ -73,14 +73,16 @@ namespace SyvaTra {
 				dic.Add("Name", p.Name); //設定本体
 			if (p.IsDefined("ID"))
 				dic.Add("ID", p.ID); //ID
+			if (p.IsDefined("UserID"))
+				dic.Add("UserID", p.UserID); //ユーザーアカウント
 			dic.Add("DisplayName", textDisplayName.Text); //ウインドウ上の名前
 			// bool?.ToString() gives "True" or "False", which Initialize reads back
 			// case-insensitively. An indeterminate box gives an empty string.
 			dic.Add("bComment", ckComment.IsChecked.ToString()); //コメントも上げるか
 			dic.Add("Context", String.Empty);
 
-			// Only Name and ID are carried over from the original settings; any other key in them
-			// is absent from the JSON sent back. Context is always sent empty.
+			// Only Name, ID and UserID are carried over from the original settings; any other key
+			// in them is absent from the JSON sent back. Context is always sent empty.
 			string param = Json.CreateJson(dic).ToString();
 
 			//コールバックが登録されていたら呼ぶ
