@@ -166,13 +166,16 @@ namespace SyvaTra
       timer.Start();
       // Runs the upload on the calling thread, so this call blocks until the body and the metadata
       // calls finish or cancellation returns early.
-      task.RunSynchronously();
+      Task upload = task;
+      upload.RunSynchronously();
       if (timer != null)
       {
         timer.Stop();
         this.timer = null;
       }
-      return true;
+      // The upload clears task when it ends, so its outcome is read from upload: a fault, such as
+      // a failing metadata call, is reported as failure.
+      return upload.Exception == null;
     }
     #endregion
 
@@ -373,9 +376,11 @@ namespace SyvaTra
         }
         catch( WebException ex )
         {
-          // An HTTP error status still carries a response; it is stored and the completion and
-          // metadata calls are skipped.
+          // An HTTP error status still carries a response; it is stored and closed, the completion
+          // and metadata calls are skipped, and the upload ends with an empty link.
           send.wr = (HttpWebResponse)ex.Response;
+          if (send.wr != null) send.wr.Close();
+          VideoInsert_RespsonseReceived( null );
         }
       }, new Tuple<string, string, string, bool, string, int>( title, desc, tags, down, pass, priv ), tokenSource.Token );
       (this.Parent as Window).DialogResult = true;
@@ -409,7 +414,9 @@ namespace SyvaTra
         {
           try
           {
-            task.Wait( new TimeSpan(0,0,5) );
+            // WaitAny does not throw when the task faulted, as it does when its request stream
+            // closes with bytes unsent, so the release below runs then too.
+            Task.WaitAny( new[] { task }, new TimeSpan(0,0,5) );
             task = null;
             VideoInsert_RespsonseReceived( null );
           }
@@ -474,7 +481,7 @@ namespace SyvaTra
           {
             try
             {
-              task.Wait( new TimeSpan(0,0,3) );
+              Task.WaitAny( new[] { task }, new TimeSpan(0,0,3) );
               task = null;
               VideoInsert_RespsonseReceived( null );
             }
