@@ -208,7 +208,7 @@ namespace SyvaTra
             return this.uc;
         }
 
-        private ManualResetEvent auReset2 = new ManualResetEvent(false);
+        private ManualResetEvent auReset = new ManualResetEvent(false);
 
         /// <summary>
         /// 設定画面のコントロールを取得します。
@@ -227,25 +227,25 @@ namespace SyvaTra
               if (string.IsNullOrEmpty(UserID))
               {
 
-                // auReset2 is a field reused on every call, so it must be cleared before a new
+                // auReset is a field reused on every call, so it must be cleared before a new
                 // window is opened. A Set left over from an earlier authorization would otherwise
                 // end the wait loop at once.
-                auReset2.Reset();
+                auReset.Reset();
                 var dlg = new AutorizationWindow();
                 var window = dlg.GetWindow();
                 // The closed handler is the only thing that releases the wait loop below, so it
                 // has to be attached before oauthStart shows the window.
                 window.closed += (sender, e) =>
                 {
-                  auReset2.Set();
+                  auReset.Set();
                 };
 
                 // oauth開始
                 dlg.oauthStart();
                 // Waits in 100 ms steps while pumping the dispatcher, so the authorization window
                 // stays responsive on this same UI thread. Blocking on WaitOne alone would freeze
-                // the window, and its closed handler, which sets auReset2, could then never run.
-                while (!auReset2.WaitOne(new TimeSpan(0, 0, 0, 0, 100)))
+                // the window, and its closed handler, which sets auReset, could then never run.
+                while (!auReset.WaitOne(new TimeSpan(0, 0, 0, 0, 100)))
                 {
                   DispatcherHelper.DoEvents();
                 }

@@ -393,7 +393,7 @@ namespace SyvaTra
     /// <param name="e">The e.</param>
     private void Timer_tick_Progress(object sender, EventArgs e)
     {
-      bool b = false;
+      bool bAbort = false;
       long pos = filestream.Position;
       // Position exceeding the file length marks the end of the read; the finished event then
       // fires with an empty link.
@@ -403,10 +403,10 @@ namespace SyvaTra
         if (this.Upload_Uploadfinished != null) this.Upload_Uploadfinished(string.Empty);
         return;
       }
-      if (this.Upload_ProgressChanged != null) this.Upload_ProgressChanged((ulong)pos, 0, ref b);
-      // The handler sets b through ref to ask for an abort: the token is cancelled and the task
-      // gets up to 5 seconds to stop before the stream is closed.
-      if (b)
+      if (this.Upload_ProgressChanged != null) this.Upload_ProgressChanged((ulong)pos, 0, ref bAbort);
+      // The handler sets bAbort through ref to ask for an abort: the token is cancelled and the
+      // task gets up to 5 seconds to stop before the stream is closed.
+      if (bAbort)
       {
         // abort
         tokenSource.Cancel();
@@ -518,15 +518,15 @@ namespace SyvaTra
       // Waits in 100 ms steps while pumping the dispatcher, so the sign-in window, shown through
       // this same UI thread's dispatcher, can open and raise closed; the verifier is read only
       // after that.
-      auReset3.Reset();
+      auReset.Reset();
 
       var nav = win.GetWindow();
       nav.closed += (sender,e) =>
           {
-            auReset3.Set();
+            auReset.Set();
           };
       win.oauthStart();
-      while (!auReset3.WaitOne(new TimeSpan(0, 0, 0, 0, 100)))
+      while (!auReset.WaitOne(new TimeSpan(0, 0, 0, 0, 100)))
       {
         GarsavelVimeo.DispatcherHelper.DoEvents();
       }
@@ -534,7 +534,7 @@ namespace SyvaTra
       win.Vimeo_Client.GetAccessToken(access_token);
     }
 
-    ManualResetEvent auReset3 = new ManualResetEvent(false);
+    ManualResetEvent auReset = new ManualResetEvent(false);
 
     #endregion
 

@@ -86,13 +86,13 @@ namespace SyvaTra
         {
             // Both strings are lowercased and compared whole, so a path or query after the site
             // root does not match.
-            String naviString_lc = e.Uri.OriginalString.ToLower();
+            String target_lc = e.Uri.OriginalString.ToLower();
             String vimeoc_lc = vimeoc.ToLower();
 
             // Runs once the pending URI has been loaded and the browser heads for the site root.
             // If the current page URL contains oauth_token the window closes; otherwise the
             // browser goes back to the authorization URI.
-            if ((sUri == null) && (naviString_lc == vimeoc_lc))
+            if ((sUri == null) && (target_lc == vimeoc_lc))
             {
                 var w = sender as WebBrowser;
                 if (w != null)
