@@ -58,10 +58,7 @@ namespace SyvaTra
             Json.Add("userID", vc.Me.display_name);
             Json.Add("token_secret", vc.TokenSecret);
             Json.Add("token", vc.Token);
-            string result = Days.Tools.Json.CreateJson(Json).ToString();
-
-
-            return result;
+            return Days.Tools.Json.CreateJson(Json).ToString();
         }
     }
 

@@ -112,9 +112,7 @@ namespace SyvaTra
         /// <returns>アイコンのイメージソースを返します。</returns>
         public ImageSource GetPlugInIconSource()
         {
-            BitmapImage bitmapimage = new BitmapImage(new Uri("pack://application:,,,/BraveTec;component/img/45.png"));
-
-            return bitmapimage;
+            return new BitmapImage(new Uri("pack://application:,,,/BraveTec;component/img/45.png"));
         }
 
         /// <summary>

@@ -102,7 +102,7 @@ namespace SyvaTra
 			Downloadable.Content = BraveTec.Properties.Resources.RES_strDownloadableDesc;
 			string result = "0";
 			if( sjson != null && sjson.IsDefined("privates")){
-				result = (string)sjson.privates;
+				result = sjson.privates;
 			}
 			// The stored index must be a valid position among the five items added above, or
 			// SelectedIndex rejects it.
@@ -110,7 +110,7 @@ namespace SyvaTra
 
 			result = "false";
 			if( sjson != null && sjson.IsDefined("downloadable")){
-				result = (string)sjson.downloadable;
+				result = sjson.downloadable;
 			}
 			// Accepts "True" as well as "true", since SectedChanged stores bool.ToString().
 			Downloadable.IsChecked = string.Equals( result, "true", StringComparison.OrdinalIgnoreCase );
@@ -198,9 +198,7 @@ namespace SyvaTra
 
       this.win = new AutorizationWindow();
 
-      string result = string.Empty;
-
-      result = GetService(presetid);
+      string result = GetService(presetid);
       if( result != string.Empty )
       {
         dynamic sjson = Json.Parse( result );
@@ -232,7 +230,7 @@ namespace SyvaTra
       var ret = win.Vimeo_Client.vimeo_videos_upload_getQuota();
       if (ret == null) return;
 
-      FileInfo info = (new FileInfo(VideoName));
+      FileInfo info = new FileInfo(VideoName);
 
       // Stops when the file is larger than the free space, when neither HD nor SD quota is
       // available, or when no ticket was issued.
@@ -355,7 +353,7 @@ namespace SyvaTra
           }
           win.Vimeo_Client.vimeo_videos_setDownloadPrivacy(video_id, parameter.Item4);
           var prv = BraveTec.Properties.Resources.RES_strPrivacy_Onlyme_param;
-          var prv_id = (string)null;
+          string prv_id = null;
           // Cases follow the order the privacy items were added in the constructor; any other
           // index keeps the "only me" value set above.
           switch( parameter.Item6 )
